@@ -1164,6 +1164,10 @@ public class GameManager : MonoBehaviour
 			creditsScreen = new Assets.Scripts.Screens.CreditsScreen();
 			currentScene.AddChild(creditsScreen);
 			break;
+		case ScreenType.DEMO_END:
+			demoEndScreen = new DemoEndScreen();
+			currentScene.AddChild(demoEndScreen);
+			break;
 		}
 	}
 	
@@ -1172,6 +1176,12 @@ public class GameManager : MonoBehaviour
 	{
 		doorSFXTimer.Update();
 		Inventory.Instance.Update();
+		ProcessInput();
+
+		if(bCheatOpen)
+		{
+			cheatScreen.Update();
+		}
 
 		switch(currentScreen)
 		{
@@ -1219,6 +1229,9 @@ public class GameManager : MonoBehaviour
 			break;
 		case ScreenType.CREDITS:
 			creditsScreen.Update();
+			break;
+		case ScreenType.DEMO_END:
+			demoEndScreen.Update();
 			break;
 		}
 	}

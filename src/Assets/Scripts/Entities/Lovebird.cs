@@ -216,7 +216,7 @@ namespace Assets.Scripts.Entities
             }
         }
 
-        public void SwitchAnimation(string newAnimation, string goToAnimation)
+        public void SwitchAnimation(string newAnimation, string goToAnimation = "")
         {
             // If GoToTheFood came in while the bird was flying, the next switch is swallowed and
             // the bird heads to the food instead.

@@ -45,7 +45,7 @@ namespace Assets.Scripts.Entities
         /// goToAnimation = The animation it should go to when the animation finishes playing
         /// If there is no animation to go to then use string.Empty
         /// </summary>
-        public void SwitchAnimation(string newAnimation, string goToAnimation)
+        public void SwitchAnimation(string newAnimation, string goToAnimation = "")
         {
             currentSprite.RemoveFromContainer();
 

@@ -34,7 +34,7 @@ namespace Assets.Scripts.Entities
             AddChild(idle);
         }
 
-        public void SwitchAnimation(string newAnimation, string goToAnimation)
+        public void SwitchAnimation(string newAnimation, string goToAnimation = "")
         {
             currentSprite.RemoveFromContainer();
 

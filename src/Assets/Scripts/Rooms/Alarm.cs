@@ -336,8 +336,8 @@ namespace Assets.Scripts.Rooms
             {
                 foreach (FTouch touch in touches)
                 {
-                    // A cancelled touch drops any item being dragged, even after the alarm is off.
-                    if (touch.phase == UnityEngine.TouchPhase.Canceled)
+                    // A released touch hands back any item being dragged, even after the alarm is off.
+                    if (touch.phase == UnityEngine.TouchPhase.Ended)
                     {
                         if (Inventory.Instance.ItemBeingDragged != null)
                         {

@@ -4,8 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Assets.Scripts.Entities;
 using Assets.Scripts.Utilities;
-using Assets.Scripts.FSM.Levels;
-using Assets.Scripts.FSM.Data;
 
 namespace Assets.Scripts.Rooms
 {

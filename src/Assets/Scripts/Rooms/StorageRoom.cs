@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Assets.Scripts.Entities;
 using Assets.Scripts.Utilities;
-using Assets.Scripts.FSM.Levels;
 
 namespace Assets.Scripts.Rooms
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Entities;
-using Assets.Scripts.General;
 using Assets.Scripts.Rooms;
 using UnityEngine;
 
