@@ -8,9 +8,9 @@ public class HintTests
     [Fact]
     public void BuyingIsUnpaidUntilTheTestPaysThenHintsFitProgressAllHintsAskAndPastHintsPage()
     {
-        HintManager.Instance.HintsGiven.Clear();
         using (Scene scene = Playing.InHallway())
         {
+            HintManager.Instance.HintsGiven.Clear();
             try
             {
                 Inventory.Instance.AddItem("bananas");

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Entities;
 using Assets.Scripts.Rooms;
+using Assets.Scripts.Utilities;
 using UnityEngine;
 using Xunit;
 
@@ -31,6 +32,16 @@ static class Playing
         ShortHallway.Reset();
         LongHallway.Reset();
         Inventory.Reset();
+        // The hint screen and the window view outlive a game: one left open would keep the new game
+        // from taking touches, or from showing its window.
+        if (GameManager.Instance != null)
+        {
+            if (HintManager.Instance.Enabled)
+            {
+                HintManager.Instance.Disable();
+            }
+            WindowView.Instance.RemoveFromContainer();
+        }
         return new Scene(width, height);
     }
 
