@@ -10,8 +10,11 @@ public class AdTests
         using (Scene scene = Playing.InHallway())
         {
             int asked = 0;
+            int shown = 0;
             Action<int, int> count = (isAdAvailable, hasError) => asked++;
+            Action closed = () => shown++;
             FuseAPI.AdAvailabilityResponse += count;
+            FuseAPI.AdWillClose += closed;
             try
             {
                 scene.Enter(LongHallway.Instance, "your");
@@ -22,12 +25,14 @@ public class AdTests
 
                 scene.Enter(LongHallway.Instance, "gorilla");
                 Assert.Equal(1, asked);
+                Assert.Equal(0, shown);
                 Assert.NotNull(GorillaRoom.Instance.container);
                 Assert.True(GameManager.Instance.InteractionEnabled);
             }
             finally
             {
                 FuseAPI.AdAvailabilityResponse -= count;
+                FuseAPI.AdWillClose -= closed;
             }
         }
     }

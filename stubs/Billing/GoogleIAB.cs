@@ -21,7 +21,6 @@ public class GooglePurchase
 
 public class GoogleSkuInfo
 {
-    public string productId;
 }
 
 public static class GoogleIAB

@@ -35,7 +35,7 @@ public class FNode
 
     public FContainer container { get { return _container; } }
 
-    public bool isOnStage { get; private set; }
+    internal bool isOnStage { get; private set; }
 
     public void RemoveFromContainer()
     {

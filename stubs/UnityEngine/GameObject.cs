@@ -16,8 +16,6 @@ namespace UnityEngine
     {
         internal bool started;
 
-        public GameObject gameObject { get; internal set; }
-
         // Unity's message methods are private (void Update()), so they are found by name.
         internal void Send(string message)
         {
@@ -41,7 +39,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : MonoBehaviour, new()
         {
             T component = new T();
-            component.gameObject = this;
             live.Add(component);
             component.Send("Awake");
             return component;
