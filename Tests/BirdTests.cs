@@ -7,12 +7,10 @@ public class BirdTests
     [Fact]
     public void SeedInTheBathFeedsTheBirdsAndShowsTheHookThenTheTreatBringsTheToucanAndTheKey()
     {
-        using (Scene scene = Playing.InHallway())
+        using (Scene scene = Playing.InShortHallway())
         {
             Inventory.Instance.AddItem("birdSeed");
             Inventory.Instance.AddItem("treat");
-            scene.Press("UpArrow_Up.png");
-            scene.Wait(1f);
             scene.Enter(ShortHallway.Instance, "bird");
             scene.Wait(3f);
             Assert.False(Playing.Shows("BirdRoom_FishHook.png"));

@@ -22,9 +22,7 @@ public class KeypadTests
 
     private static Scene ShortHallwayWithAlarmOff()
     {
-        Scene scene = Playing.InHallway();
-        scene.Press("UpArrow_Up.png");
-        scene.Wait(1f);
+        Scene scene = Playing.InShortHallway();
         scene.Enter(ShortHallway.Instance, "alarm");
         Type(scene, Alarm.Instance, "3733366");
         scene.Tap(Alarm.Instance, "enter");
@@ -35,10 +33,8 @@ public class KeypadTests
     [Fact]
     public void AlarmCodeTurnsTheAlarmOffButAWrongOneDoesNotAndDeleteTakesTheLastDigit()
     {
-        using (Scene scene = Playing.InHallway())
+        using (Scene scene = Playing.InShortHallway())
         {
-            scene.Press("UpArrow_Up.png");
-            scene.Wait(1f);
             scene.Enter(ShortHallway.Instance, "door");
             Type(scene, Door.Instance, "12");
             Assert.Equal(0, Digits(Door.Instance));

@@ -59,6 +59,17 @@ static class Playing
         return scene;
     }
 
+    /// <summary>
+    /// A fresh game in the short hallway, up the long hallway's arrow.
+    /// </summary>
+    public static Scene InShortHallway()
+    {
+        Scene scene = InHallway();
+        scene.Press("UpArrow_Up.png");
+        scene.Wait(1f);
+        return scene;
+    }
+
     public static void Press(this Scene scene, string upElement)
     {
         Vector2 at = Button(upElement).LocalToGlobal(Vector2.zero);

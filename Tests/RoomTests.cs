@@ -53,11 +53,9 @@ public class RoomTests
     [Fact]
     public void IronKeyOpensTheToolboxShowingTheWrenchAndSuppliesAndHatAreTaken()
     {
-        using (Scene scene = Playing.InHallway())
+        using (Scene scene = Playing.InShortHallway())
         {
             Inventory.Instance.AddItem("ironKey");
-            scene.Press("UpArrow_Up.png");
-            scene.Wait(1f);
             scene.Enter(ShortHallway.Instance, "storage");
             Assert.False(Playing.Shows("StorageRoom_Wrench.png"));
 
@@ -131,11 +129,9 @@ public class RoomTests
     [Fact]
     public void PenguinAttacksThenTheFishMakesThemDiveAndTheThermostatMeltsTheRoom()
     {
-        using (Scene scene = Playing.InHallway())
+        using (Scene scene = Playing.InShortHallway())
         {
             Inventory.Instance.AddItem("fish");
-            scene.Press("UpArrow_Up.png");
-            scene.Wait(1f);
             scene.Enter(ShortHallway.Instance, "penguin");
             PenguinRoom room = PenguinRoom.Instance;
 
