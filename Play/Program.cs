@@ -4,6 +4,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using Assets.Scripts.Entities;
 using UnityEngine;
 
 /// <summary>
@@ -101,19 +102,27 @@ public class Scene : IDisposable
             return true;
         }
 
+        float[] numbers;
+        KeyCode key;
+        if (!Read(words, out numbers, out key))
+        {
+            output.WriteLine("cannot read: " + command);
+            return true;
+        }
+
         switch (words[0])
         {
             case "tap":
-                Tap(Number(words, 1), Number(words, 2));
+                Tap(numbers[0], numbers[1]);
                 break;
             case "drag":
-                Drag(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4));
+                Drag(numbers[0], numbers[1], numbers[2], numbers[3]);
                 break;
             case "key":
-                Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                Key(key);
                 break;
             case "wait":
-                Wait(Number(words, 1));
+                Wait(numbers[0]);
                 break;
             case "screen":
                 Print(output);
@@ -129,14 +138,29 @@ public class Scene : IDisposable
         return true;
     }
 
-    private static float Number(string[] words, int index)
+    /// <summary>
+    /// The numbers a command takes (two for tap, four for drag, one for wait) or its key name; false
+    /// when one is missing or cannot be read.
+    /// </summary>
+    private static bool Read(string[] words, out float[] numbers, out KeyCode key)
     {
-        return float.Parse(words[index], CultureInfo.InvariantCulture);
+        int count = words[0] == "tap" ? 2 : words[0] == "drag" ? 4 : words[0] == "wait" ? 1 : 0;
+        numbers = new float[count];
+        key = KeyCode.None;
+        for (int i = 0; i < count; i++)
+        {
+            if (i + 1 >= words.Length || !float.TryParse(words[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i]))
+            {
+                return false;
+            }
+        }
+        return words[0] != "key" || (words.Length > 1 && Enum.TryParse(words[1], out key));
     }
 
     /// <summary>
-    /// Each visible node, indented by depth, with its class, its sprite element or label text, its
-    /// stage bounds and alpha; then the atlases loaded, the music and the last sound effects.
+    /// Each visible node, indented by depth, with its class, its sprite element, label text or
+    /// hotspot name, its stage bounds (a hotspot's tap area) and alpha; then the atlases loaded, the
+    /// music and the last sound effects.
     /// </summary>
     public void Print(TextWriter output)
     {
@@ -168,6 +192,10 @@ public class Scene : IDisposable
         {
             line += " \"" + ((FLabel)node).text.Replace("\n", "\\n") + "\"";
         }
+        else if (node is Hotspot)
+        {
+            line += " " + ((Hotspot)node).Name;
+        }
         Rect? bounds = Bounds(node);
         if (bounds.HasValue)
         {
@@ -187,11 +215,15 @@ public class Scene : IDisposable
     }
 
     /// <summary>
-    /// The stage rectangle a node covers: a sprite's or label's own, a container's visible children
-    /// together.
+    /// The stage rectangle a node covers: a sprite's or label's own, a hotspot's tap area, a
+    /// container's visible children together.
     /// </summary>
     private static Rect? Bounds(FNode node)
     {
+        if (node is Hotspot)
+        {
+            return StageRect(node, ((Hotspot)node).BoundingBox);
+        }
         if (node is FSprite)
         {
             return StageRect(node, ((FSprite)node).textureRect);
