@@ -96,6 +96,13 @@ public class UtilityRuleTests
             Assert.Equal(stoppedOn, FirstElement(sprite));
             Assert.Equal(1, mid);
             Assert.Equal(1, switches);
+
+            // Looping from frame 2 after the intro: frame 3 wraps back to 2, not to 1.
+            sprite = new AnimatedSprite("test", "fish-swim-", 3, 60, false);
+            sprite.LoopFromFrame(2, true);
+            animate(6);
+            Assert.Equal(2, sprite.CurrentFrame);
+            Assert.Equal("fish-swim-2.png", FirstElement(sprite));
         }
     }
 
@@ -133,10 +140,14 @@ public class UtilityRuleTests
             Assert.True(sound.musicSource.isPlaying);
             Assert.Equal(0.2f, sound.musicSource.volume, 3);
 
+            // A restart in the middle of a fade ends the fade, so the next track keeps playing.
+            sound.FadeMusicOut();
             sound.HardRestart();
             Assert.False(sound.musicSource.isPlaying);
             sound.PlayMusic("PensiveMusic_1");
+            scene.Frames(50);
             Assert.True(sound.musicSource.isPlaying);
+            Assert.Equal("PensiveMusic_1", sound.MusicPath);
         }
     }
 }

@@ -62,6 +62,7 @@ using UnityEngine;
 			queuedMusicPath = string.Empty;
 			queuedLoop = false;
 			queuedVolume = 0f;
+			bFadeMusicOut = false;
 			musicSource.Stop();
 
 			StopRoomLoop();

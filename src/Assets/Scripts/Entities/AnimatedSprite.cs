@@ -256,8 +256,8 @@ namespace Assets.Scripts.Entities
 					
 					if (currentFrame > totalRunningFrames)
 					{
-						// A looping play with neither flag set just wraps back to startFrame and
-						// keeps playing.
+						// A play with neither flag set wraps back and keeps playing: to
+						// loopStartFrame when looping, else to startFrame.
 						if (bDispatchWhenComplete || bStopAtEnd)
 						{
 							bPlaying = false;
@@ -276,9 +276,9 @@ namespace Assets.Scripts.Entities
 						}
 						 
 						// Runs whether or not playback stopped, so a finished sprite rests on
-						// startFrame's number while still showing the last image until SetFrame
+						// that frame's number while still showing the last image until SetFrame
 						// runs again.
-						currentFrame = startFrame;
+						currentFrame = bLoop ? loopStartFrame : startFrame;
 					}
 
 					//Reset the animation timer
