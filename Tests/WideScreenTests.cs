@@ -35,4 +35,17 @@ public class WideScreenTests
         Assert.Contains("FSprite SideInventoryBar.png [320,-360 640,360]", output);
         Assert.DoesNotContain("BottomInventoryBar.png", output);
     }
+
+    [Fact]
+    public void At2048By1536AStringDroppedOnTheHooksEdgeMakesAHookAndString()
+    {
+        // The cheat sheet gives the string and the hook; the bar opens; the string is dropped 50
+        // to the right of the hook's centre, inside its 160-wide image.
+        string output = Start("--width 2048 --height 1536", "wait 6\ntap 0 -568\nwait 2\ntap 0 0\nwait 1\n" +
+            "key BackQuote\ntap -328 -620\ntap -479 -262\nkey BackQuote\nwait 2\ntap 954 -698\nwait 1\n" +
+            "drag -894 -668 -634 -668\nwait 1\nscreen\nquit\n");
+
+        Assert.Contains("Scale Factor: 2", output);
+        Assert.Contains("InventoryItem hookAndString", output);
+    }
 }

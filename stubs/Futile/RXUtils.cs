@@ -19,11 +19,3 @@ public static class RXRandom
         return low + (float)random.NextDouble() * (high - low);
     }
 }
-
-public static class RXRectExtensions
-{
-    public static Rect CloneAndOffset(this Rect rect, float offsetX, float offsetY)
-    {
-        return new Rect(rect.x + offsetX, rect.y + offsetY, rect.width, rect.height);
-    }
-}

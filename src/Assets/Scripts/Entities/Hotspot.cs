@@ -78,8 +78,8 @@ namespace Assets.Scripts.Entities
 
 		public Rect LocalRect
 		{
-			// Moves the box by the position only, without applying the scale.
-			get { return boundingBox.CloneAndOffset(x, y); }
+			// The box in the parent's space: scaled like the hotspot, then moved by its position.
+			get { return new Rect(x + boundingBox.x * scaleX, y + boundingBox.y * scaleY, boundingBox.width * scaleX, boundingBox.height * scaleY); }
 		}
 
 		public string Name
@@ -199,8 +199,8 @@ namespace Assets.Scripts.Entities
 		}
 
 		/// <summary>
-		/// Left and bottom are the lower-left corner in local units; the same rect goes into
-		/// LocalRect.
+		/// Left and bottom are the lower-left corner in local units; LocalRect scales the same rect
+		/// into the parent's space.
 		/// </summary>
 		public void SetBoundingBox(float left, float bottom, float width, float height, bool drawBox = false)
 		{
@@ -208,6 +208,10 @@ namespace Assets.Scripts.Entities
 
 			if(drawBox)
 			{
+				if(boxOutline != null)
+				{
+					boxOutline.RemoveFromContainer();
+				}
 				boxOutline = new FSprite("Outline.png");
 				boxOutline.width = width;
 				boxOutline.height = height;

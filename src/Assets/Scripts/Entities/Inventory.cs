@@ -904,9 +904,9 @@ namespace Assets.Scripts.Entities
 			
 			// Items are packed from the left screen edge (bottom bar) or the top edge (side bar).
 			// Each centre is the previous centre plus the previous half size, its own half size
-			// and a gap. The gap is offset times scaleFactor again, so it is 25 * scaleFactor
-			// squared. With scale 1, width 1024 and half widths 40 then 30, the first item sits at
-			// -512 + 0 + 40 + 25 = -447 and the second at -447 + 40 + 30 + 25 = -352.
+			// and a gap of 25, all times scaleFactor. With scale 1, width 1024 and half widths 40
+			// then 30, the first item sits at -512 + 0 + 40 + 25 = -447 and the second at
+			// -447 + 40 + 30 + 25 = -352.
 			float totalExtentsSoFar = bSideInventory ? Futile.screen.halfHeight : -Futile.screen.halfWidth;
 			float prevItemExtent = 0;
 			float offset = 25 * scaleFactor;
@@ -919,17 +919,17 @@ namespace Assets.Scripts.Entities
 				{
 					// Items sit on the bar's own y, below the screen, and become visible only
 					// because their parent container slides up.
-					item.SetPosition(totalExtentsSoFar + prevItemExtent + item.HalfWidth + offset * scaleFactor, inventoryBar.y);
+					item.SetPosition(totalExtentsSoFar + prevItemExtent + item.HalfWidth * scaleFactor + offset, inventoryBar.y);
 					
 					totalExtentsSoFar = item.x;
-					prevItemExtent = item.HalfWidth;
+					prevItemExtent = item.HalfWidth * scaleFactor;
 				}
 				else
 				{
-					item.SetPosition(inventoryBar.x, totalExtentsSoFar - prevItemExtent - item.HalfHeight - offset * scaleFactor);
+					item.SetPosition(inventoryBar.x, totalExtentsSoFar - prevItemExtent - item.HalfHeight * scaleFactor - offset);
 					
 					totalExtentsSoFar = item.y;
-					prevItemExtent = item.HalfHeight;
+					prevItemExtent = item.HalfHeight * scaleFactor;
 				}
 			}
 		}
