@@ -222,6 +222,8 @@ namespace Assets.Scripts.Entities
             // the bird heads to the food instead.
             if (!bNeedsToReactToNewEvent)
             {
+                // A follow-up queued on the outgoing sprite is dropped with it.
+                currentSprite.SwitchAnimationSignal -= SwitchCurrentAnimationSignal;
                 currentSprite.RemoveFromContainer();
 
                 switch (newAnimation)
@@ -306,6 +308,8 @@ namespace Assets.Scripts.Entities
         {
             this.flyTimer.Stop();
             this.flyTimer.DispatchComplete -= this.FlyTimerComplete;
+            this.kissTimer.Stop();
+            this.kissTimer.DispatchComplete -= this.KissTimerComplete;
 
             this.bFlyToFood = true;
 

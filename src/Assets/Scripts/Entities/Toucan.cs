@@ -46,6 +46,10 @@ namespace Assets.Scripts.Entities
                     currentSprite = idle;
                     break;
                 case "eat":
+                    // Eating cancels the pending random switch, as flying does.
+                    this.randomSwitchTimer.Stop();
+                    this.randomSwitchTimer.DispatchComplete -= this.SwitchToRandomAnimation;
+
                     AddChild(eat);
                     eat.PlayFromStart();
                     currentSprite = eat;
