@@ -7,12 +7,17 @@ using Xunit;
 public class RoomTests
 {
     [Fact]
-    public void YourRoomPuddleIsCleanedThenZoomsAndTheArrowClosesTheZoom()
+    public void YourRoomPuddleZoomsBeforeAndAfterCleaningAndTheArrowClosesTheZoom()
     {
         using (Scene scene = Playing.InHallway())
         {
             Inventory.Instance.AddItem("cleaningSupplies");
             scene.Enter(LongHallway.Instance, "your");
+            scene.Tap(YourRoom.Instance, "puddle");
+            Assert.True(Playing.Shows("YourRoom_ZoomedPuddle.png"));
+            scene.Press("DownArrow_Up.png");
+            Assert.False(Playing.Shows("YourRoom_ZoomedPuddle.png"));
+
             scene.DragItem("cleaningSupplies", YourRoom.Instance, "puddle");
             Assert.True(Inventory.Instance.HasUsed("cleaningSupplies"));
             scene.Wait(1.5f);

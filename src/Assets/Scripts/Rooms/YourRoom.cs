@@ -38,7 +38,7 @@ namespace Assets.Scripts.Rooms
 
             // The puddle is the only non-collectible hotspot here, so every tap on it opens the
             // zoomed view.
-            puddle = new Hotspot("puddle", "YourRoom_Puddle.png", false, true, false);
+            puddle = new Hotspot("puddle", "YourRoom_Puddle.png", true, true, false);
             puddle.x = RoomCenter.x - 10f * scaleFactor;
             puddle.y = RoomCenter.y - 210f * scaleFactor;
             puddle.SetBoundingBox(-110f, -75f, 250f, 150f, false);
@@ -159,9 +159,8 @@ namespace Assets.Scripts.Rooms
                         {
                             Hotspot hotspot = hotspots[i];
 
-                            // Unlike StorageRoom, this loop does not check isVisible, so hiding a
-                            // hotspot alone does not block taps on it.
-                            if (hotspot.Interactive)
+                            // As in StorageRoom, a hidden hotspot takes no taps.
+                            if (hotspot.Interactive && hotspot.isVisible)
                             {
                                 Vector2 objectLocal = hotspot.GlobalToLocal(touch.position);
 
