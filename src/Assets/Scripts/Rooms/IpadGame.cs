@@ -322,8 +322,9 @@ namespace Assets.Scripts.Rooms
                     // Check if the user was trying to click on the Settings button
                     Vector2 settingsButtonLocalPos = settingsButton.GlobalToLocal(touch.position);
                     // Touches that land on the settings button are ignored. Only the Began phase
-                    // counts, so a held or moving finger is never judged a second time.
-                    if (!settingsButton.hitRect.Contains(settingsButtonLocalPos) && touch.phase == TouchPhase.Began)
+                    // counts, so a held or moving finger is never judged a second time, and only
+                    // while the level is live, so a second finger in the same frame is not either.
+                    if (!settingsButton.hitRect.Contains(settingsButtonLocalPos) && touch.phase == TouchPhase.Began && bGameRunning)
                     {
                         // The tick and X are shown only once an answer has been given.
                         gameContainer.AddChild(correctTick);
@@ -432,6 +433,7 @@ namespace Assets.Scripts.Rooms
             // The title buttons are replaced by a retry button, which later shows up on the
             // game-over screen. Handlers attached to the old start button do not carry over.
             startButton = new FButton("RetryButtonUp.png", "RetryButtonDown.png");
+            startButton.scale *= Helper.Instance.ScaleFactor;
             exitButton.x = 0f;
             gameContainer.AddChild(background);
             ShowLevelStart(null);

@@ -669,6 +669,9 @@ namespace Assets.Scripts.Rooms
 			toDoHotspot.isVisible = false;
 			toDoList.isVisible = true;
 			rightPadlock.isVisible = false;
+			// The open locker's items are under the black sheet, so they take no taps.
+			cellPhoneWithoutBattery.Interactive = false;
+			coat.Interactive = false;
 			// The black sheet is added before the list is brought to front, so the list draws
 			// above it.
 			rightRoom.AddChild(blackBackground);
@@ -702,6 +705,8 @@ namespace Assets.Scripts.Rooms
 					toDoHotspot.isVisible = true;
 					toDoList.isVisible = false;
 					rightPadlock.isVisible = true;
+					cellPhoneWithoutBattery.Interactive = true;
+					coat.Interactive = true;
 					blackBackground.RemoveFromContainer();
 					// The to-do list is only reachable in the right view, where the right arrow
 					// stays hidden, so only the left one is restored.
@@ -799,7 +804,9 @@ namespace Assets.Scripts.Rooms
 												handled = true;
 											}
 										} else if (hotspot.Name == "chargerWithoutPhone") {
-											if (Inventory.Instance.ItemBeingDragged.Name == "cellPhone") {
+											// The charger stays visible in the faded centre view, so
+											// it takes the phone only while that view shows.
+											if (Inventory.Instance.ItemBeingDragged.Name == "cellPhone" && roomInView == RoomInView.CENTER) {
 												Inventory.Instance.RemoveItemBeingDraggedFromInventory ();
 												RemoveHotspot (hotspot, false);
 												PlacePhone ();

@@ -301,6 +301,7 @@ namespace Assets.Scripts.Rooms
             downArrow.SignalRelease -= BackToRoom;
 
             thermostatHotspot.isVisible = true;
+            thermostatSwitchHotspot.Interactive = false;
             AddArrowSignal();
         }
 
