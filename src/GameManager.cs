@@ -673,7 +673,7 @@ public class GameManager : MonoBehaviour
 
 			if(toEdge)
 			{
-				value = Futile.screen.halfWidth - settingsButton.hitRect.width/2 - 10*Helper.Instance.ScaleFactor;
+				value = Futile.screen.halfWidth - settingsButton.hitRect.width/2*Helper.Instance.ScaleFactor - 10*Helper.Instance.ScaleFactor;
 			}
 			else
 			{

@@ -59,7 +59,7 @@ namespace Assets.Scripts.Entities
 
             // The layout is a vertical stack from the top: header, mute row, restore, back, then
             // restart, each separated by multiples of padding (30 scaled units).
-            muteText.y =  ((muteText.textRect.height / 2) + (padding * 3));
+            muteText.y =  ((muteText.textRect.height / 2) * scaleFactor + (padding * 3));
 
             AddChild(muteText);
 
@@ -73,12 +73,12 @@ namespace Assets.Scripts.Entities
 
             backButton = new FButton("BackButtonUp.png", "BackButtonDown.png");
             backButton.scale *= scaleFactor;
-            backButton.y = restoreButton.y - (restoreButton.hitRect.height / 2) - (backButton.hitRect.height / 2) - padding * 3;
+            backButton.y = restoreButton.y - (restoreButton.hitRect.height / 2) * scaleFactor - (backButton.hitRect.height / 2) * scaleFactor - padding * 3;
             AddChild(backButton);
 
             restartButton = new FButton("RestartButtonUp.png", "RestartButtonDown.png");
             restartButton.scale *= scaleFactor;
-            restartButton.y = backButton.y - ((backButton.hitRect.height / 2) * scaleFactor) - (restartButton.hitRect.height / 2) - padding;
+            restartButton.y = backButton.y - ((backButton.hitRect.height / 2) * scaleFactor) - (restartButton.hitRect.height / 2) * scaleFactor - padding;
             AddChild(restartButton);
         }
         

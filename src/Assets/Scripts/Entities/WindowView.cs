@@ -244,7 +244,7 @@ namespace Assets.Scripts.Entities
 				// sticker's top edge plus its own half height.
 				this.stickerTwo.y = this.sticker.y + this.sticker.height / 2f + this.stickerTwo.height / 2f;
 				this.stickerNameTwo.x = this.stickerName.x;
-				this.stickerNameTwo.y = this.stickerTwo.y - this.sticker.height / 2f;
+				this.stickerNameTwo.y = this.stickerTwo.y - this.stickerTwo.height / 2f;
 				this.stickerTwo.isVisible = true;
 				this.stickerNameTwo.isVisible = true;
 			}

@@ -108,9 +108,8 @@ namespace Assets.Scripts.Managers
 					break;
 				case "longHallway":
 				case "shortHallway":
-					// Only HallwayAtlasOne is released here; HallwayAtlasTwo is released through
-					// the "windowView" key.
 					Futile.atlasManager.UnloadAtlas("Atlases/HallwayAtlasOne");
+					Futile.atlasManager.UnloadAtlas("Atlases/HallwayAtlasTwo");
 					break;
 				case "windowView":
 					Futile.atlasManager.UnloadAtlas("Atlases/HallwayAtlasTwo");

@@ -65,7 +65,7 @@ namespace Assets.Scripts.Screens {
 			AddChild(textEight);
 			thanksText = new FLabel("Dimbo72", thankString);
 			thanksText.scale *= Helper.Instance.ScaleFactor;
-			thanksText.y = textEight.y - textEight.textRect.height / 2f * Helper.Instance.ScaleFactor - thanksText.textRect.height / 2f - 200f * Helper.Instance.ScaleFactor;
+			thanksText.y = textEight.y - textEight.textRect.height / 2f * Helper.Instance.ScaleFactor - thanksText.textRect.height / 2f * Helper.Instance.ScaleFactor - 200f * Helper.Instance.ScaleFactor;
 			AddChild(thanksText);           
             skipText = new FLabel("Dimbo72", "Tap to skip");
 

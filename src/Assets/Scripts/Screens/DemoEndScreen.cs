@@ -82,7 +82,7 @@ namespace Assets.Scripts.Screens
             // The scene starts small and faint; Start then fades it in and zooms it with a BackIn
             // ease to 1.25 times the scale factor.
             imagesContainer.scale = 0.45f * scaleFactor;
-            imagesContainer.alpha = 0.25f * scaleFactor;
+            imagesContainer.alpha = 0.25f;
 
             Start();
         }

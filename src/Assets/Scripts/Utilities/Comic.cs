@@ -29,8 +29,8 @@ namespace Assets.Scripts.Utilities
             AddChild(comic);
 
             comicBox = new Hotspot("comic");
-            // The box matches the comic's bounds in its own space and is rotated like the comic,
-            // so hit tests use comic-local coordinates.
+            // The box matches the comic's scaled bounds and is rotated like the comic at scale 1,
+            // so hit tests use the box's own coordinates.
             comicBox.SetBoundingBox(comic.x - (comic.width / 2), comic.y - (comic.height / 2), comic.width, comic.height, false);
             comicBox.rotation = 90;
             comicBox.scale = 1;
@@ -53,9 +53,9 @@ namespace Assets.Scripts.Utilities
             {
                 if (touch.phase == TouchPhase.Ended)
                 {
-                    // The touch is converted into the comic's local space to match the box's
-                    // coordinates.
-                    Vector2 touchPos = comic.GlobalToLocal(touch.position);
+                    // The touch is converted into the box's space, rotated like the comic but
+                    // unscaled, to match the box's scaled coordinates.
+                    Vector2 touchPos = comicBox.GlobalToLocal(touch.position);
 
                     if (comicBox.BoundingBox.Contains(touchPos))
                     {
