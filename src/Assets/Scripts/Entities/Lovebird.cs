@@ -222,7 +222,8 @@ namespace Assets.Scripts.Entities
             // the bird heads to the food instead.
             if (!bNeedsToReactToNewEvent)
             {
-                // A follow-up queued on the outgoing sprite is dropped with it.
+                // A follow-up queued on the outgoing sprite is dropped with it, so a finishing
+                // animation cannot interrupt what comes next.
                 currentSprite.SwitchAnimationSignal -= SwitchCurrentAnimationSignal;
                 currentSprite.RemoveFromContainer();
 
@@ -246,9 +247,6 @@ namespace Assets.Scripts.Entities
                         break;
                     case "fly":
                         SoundManager.Instance.PlaySFX("smallBirdFlap", 0.4f);
-                        // This drops any queued follow-up on the outgoing sprite, so a finishing
-                        // animation cannot interrupt the flight.
-                        this.currentSprite.SwitchAnimationSignal -= this.SwitchCurrentAnimationSignal;
 
                         AddChild(fly);
                         fly.PlayFromStart();
