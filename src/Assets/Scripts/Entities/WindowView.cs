@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Assets.Scripts.Entities
 {
 	/// <summary>
-	/// Single screen reused for every room. The constructor builds the sprites once; SettRoomImage
+	/// Single screen reused for every room. The constructor builds the sprites once; SetRoomImage
 	/// sets up each opening and removal tears it down.
 	/// </summary>
 	internal class WindowView : FContainer
@@ -165,7 +165,7 @@ namespace Assets.Scripts.Entities
 		public override void HandleRemovedFromStage()
 		{
 			base.HandleRemovedFromStage();
-			// These cases must mirror SettRoomImage so each room's atlases are released. An
+			// These cases must mirror SetRoomImage so each room's atlases are released. An
 			// unrecognized view releases nothing.
 			switch (this.roomView)
 			{
@@ -250,7 +250,7 @@ namespace Assets.Scripts.Entities
 			}
 		}
 
-		public void SettRoomImage(string view)
+		public void SetRoomImage(string view)
 		{
 			// Stored so HandleRemovedFromStage unloads the same atlases.
 			this.roomView = view;
@@ -295,7 +295,7 @@ namespace Assets.Scripts.Entities
 
 		public void Update()
 		{
-			// SettRoomImage must be called first.
+			// SetRoomImage must be called first.
 			this.roomBeingViewed.Update();
 		}
 	}

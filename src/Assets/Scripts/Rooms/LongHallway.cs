@@ -236,7 +236,7 @@ namespace Assets.Scripts.Rooms
                                             if (hs.IsWindow)
                                             {
                                                 GameManager.Instance.ToWindowView();
-                                                WindowView.Instance.SettRoomImage(hs.Name);
+                                                WindowView.Instance.SetRoomImage(hs.Name);
                                             }
                                             else
                                             {

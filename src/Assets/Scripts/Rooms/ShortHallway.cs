@@ -312,7 +312,7 @@ namespace Assets.Scripts.Rooms
                                             if (hotspot.IsWindow)
                                             {
                                                 GameManager.Instance.ToWindowView();
-                                                WindowView.Instance.SettRoomImage(hotspot.Name);
+                                                WindowView.Instance.SetRoomImage(hotspot.Name);
                                             }
                                             else
                                             {
