@@ -185,33 +185,33 @@ namespace Assets.Scripts.Rooms
             AddChild(buttonFive);
             hotspots.Add(buttonFive);
 
-            buttonSeven = new Hotspot("4", true, false, false);
-            buttonSeven.x = RoomCenter.x - (287f * scaleFactor);
-            buttonSeven.y = RoomCenter.y - (33f * scaleFactor);
-            buttonSeven.SetBoundingBox(0f, 0f, 95f, 70f, false);
-            AddChild(buttonSeven);
-            hotspots.Add(buttonSeven);
+            buttonFour = new Hotspot("4", true, false, false);
+            buttonFour.x = RoomCenter.x - (287f * scaleFactor);
+            buttonFour.y = RoomCenter.y - (33f * scaleFactor);
+            buttonFour.SetBoundingBox(0f, 0f, 95f, 70f, false);
+            AddChild(buttonFour);
+            hotspots.Add(buttonFour);
 
-            buttonSix = new Hotspot("3", true, false, false);
-            buttonSix.x = RoomCenter.x - (43f * scaleFactor);
-            buttonSix.y = RoomCenter.y + (40f * scaleFactor);
-            buttonSix.SetBoundingBox(0f, 0f, 95f, 70f, false);
-            AddChild(buttonSix);
-            hotspots.Add(buttonSix);
+            buttonThree = new Hotspot("3", true, false, false);
+            buttonThree.x = RoomCenter.x - (43f * scaleFactor);
+            buttonThree.y = RoomCenter.y + (40f * scaleFactor);
+            buttonThree.SetBoundingBox(0f, 0f, 95f, 70f, false);
+            AddChild(buttonThree);
+            hotspots.Add(buttonThree);
 
-            buttonFive = new Hotspot("2", true, false, false);
-            buttonFive.x = RoomCenter.x - (166f * scaleFactor);
-            buttonFive.y = RoomCenter.y + (40f * scaleFactor);
-            buttonFive.SetBoundingBox(0f, 0f, 95f, 70f, false);
-            AddChild(buttonFive);
-            hotspots.Add(buttonFive);
+            buttonTwo = new Hotspot("2", true, false, false);
+            buttonTwo.x = RoomCenter.x - (166f * scaleFactor);
+            buttonTwo.y = RoomCenter.y + (40f * scaleFactor);
+            buttonTwo.SetBoundingBox(0f, 0f, 95f, 70f, false);
+            AddChild(buttonTwo);
+            hotspots.Add(buttonTwo);
 
-            buttonSeven = new Hotspot("1", true, false, false);
-            buttonSeven.x = RoomCenter.x - (285f * scaleFactor);
-            buttonSeven.y = RoomCenter.y + (40f * scaleFactor);
-            buttonSeven.SetBoundingBox(0f, 0f, 95f, 70f, false);
-            AddChild(buttonSeven);
-            hotspots.Add(buttonSeven);
+            buttonOne = new Hotspot("1", true, false, false);
+            buttonOne.x = RoomCenter.x - (285f * scaleFactor);
+            buttonOne.y = RoomCenter.y + (40f * scaleFactor);
+            buttonOne.SetBoundingBox(0f, 0f, 95f, 70f, false);
+            AddChild(buttonOne);
+            hotspots.Add(buttonOne);
 
             // "delete" and "enter" are matched as literal strings in ButtonPressed.
             buttonDelete = new Hotspot("delete", true, false, false);

@@ -194,33 +194,33 @@ namespace Assets.Scripts.Rooms
             AddChild(buttonFive);
             hotspots.Add(buttonFive);
 
-            buttonSeven = new Hotspot("4", true, false, false);
-            buttonSeven.x = RoomCenter.x - 196 * scaleFactor;
-            buttonSeven.y = RoomCenter.y - 111 * scaleFactor;
-            buttonSeven.SetBoundingBox(0, 0, 95, 70);
-            AddChild(buttonSeven);
-            hotspots.Add(buttonSeven);
+            buttonFour = new Hotspot("4", true, false, false);
+            buttonFour.x = RoomCenter.x - 196 * scaleFactor;
+            buttonFour.y = RoomCenter.y - 111 * scaleFactor;
+            buttonFour.SetBoundingBox(0, 0, 95, 70);
+            AddChild(buttonFour);
+            hotspots.Add(buttonFour);
 
-            buttonSix = new Hotspot("3", true, false, false);
-            buttonSix.x = RoomCenter.x + 50 * scaleFactor;
-            buttonSix.y = RoomCenter.y - 23 * scaleFactor;
-            buttonSix.SetBoundingBox(0, 0, 95, 70);
-            AddChild(buttonSix);
-            hotspots.Add(buttonSix);
+            buttonThree = new Hotspot("3", true, false, false);
+            buttonThree.x = RoomCenter.x + 50 * scaleFactor;
+            buttonThree.y = RoomCenter.y - 23 * scaleFactor;
+            buttonThree.SetBoundingBox(0, 0, 95, 70);
+            AddChild(buttonThree);
+            hotspots.Add(buttonThree);
 
-            buttonFive = new Hotspot("2", true, false, false);
-            buttonFive.x = RoomCenter.x - 75 * scaleFactor;
-            buttonFive.y = RoomCenter.y - 25 * scaleFactor;
-            buttonFive.SetBoundingBox(0, 0, 95, 70);
-            AddChild(buttonFive);
-            hotspots.Add(buttonFive);
+            buttonTwo = new Hotspot("2", true, false, false);
+            buttonTwo.x = RoomCenter.x - 75 * scaleFactor;
+            buttonTwo.y = RoomCenter.y - 25 * scaleFactor;
+            buttonTwo.SetBoundingBox(0, 0, 95, 70);
+            AddChild(buttonTwo);
+            hotspots.Add(buttonTwo);
 
-            buttonSeven = new Hotspot("1", true, false, false);
-            buttonSeven.x = RoomCenter.x - 199 * scaleFactor;
-            buttonSeven.y = RoomCenter.y - 25 * scaleFactor;
-            buttonSeven.SetBoundingBox(0, 0, 95, 70);
-            AddChild(buttonSeven);
-            hotspots.Add(buttonSeven);
+            buttonOne = new Hotspot("1", true, false, false);
+            buttonOne.x = RoomCenter.x - 199 * scaleFactor;
+            buttonOne.y = RoomCenter.y - 25 * scaleFactor;
+            buttonOne.SetBoundingBox(0, 0, 95, 70);
+            AddChild(buttonOne);
+            hotspots.Add(buttonOne);
 
             buttonDelete = new Hotspot("delete", true, false, false);
             buttonDelete.x = RoomCenter.x - 204 * scaleFactor;
