@@ -414,7 +414,7 @@ namespace Assets.Scripts.Entities
 		#region Touch Handling
 		public bool HandleSingleTouchBegan (FTouch touch)
 		{
-			bool bMissed = false;
+			bool bHitItem = false;
 			
 			// Returning true claims the touch so Moved and Ended come here. Only an item hit sets
 			// itemBeingDragged, which Moved relies on. The loop does not stop at the first hit, so
@@ -444,13 +444,13 @@ namespace Assets.Scripts.Entities
 							itemBeingDragged = item;
 							itemBeingDragged.MoveToFront();
 							
-							bMissed = true;
+							bHitItem = true;
 						}
 					}
 				}
 			}
 			
-			return bMissed;
+			return bHitItem;
 		}
 		
 		public void HandleSingleTouchMoved (FTouch touch)

@@ -27,9 +27,9 @@ namespace Assets.Scripts.Entities
 
             string name = isGreen ? "greenparrot" : "parrot";
             // The green parrot pecks at 12 fps and the red one at 10. Both have 11 peck frames.
-            int frameCount = isGreen ? 12 : 10;
+            int framesPerSecond = isGreen ? 12 : 10;
             this.idle = new AnimatedSprite("idle", name + "-idle-", 1, 10, false);
-            this.peck = new AnimatedSprite("peck", name + "-peck-", 11, frameCount, false);
+            this.peck = new AnimatedSprite("peck", name + "-peck-", 11, framesPerSecond, false);
             this.fly = new AnimatedSprite("fly", name + "-fly-", 6, 12, false);
             this.randomAnimation = new AnimatedSprite("random", name + "-random-", 10, 10, false);
 

@@ -29,12 +29,12 @@ namespace Assets.Scripts.Entities
 
             // Penguin 3 has a single idle frame, while the others have 18 frames and start on a
             // random one so they do not move in step.
-            int frame = penguinNumber == 3 ? 1 : 18;
+            int idleFrames = penguinNumber == 3 ? 1 : 18;
             int speed = RXRandom.Range(8, 11);
 
-            this.idle = new AnimatedSprite("idle", "penguin" + penguinNumber.ToString() + "-idle-", frame, speed, false);
+            this.idle = new AnimatedSprite("idle", "penguin" + penguinNumber.ToString() + "-idle-", idleFrames, speed, false);
 
-            int randomeFrame = penguinNumber == 3 ? 1 : RXRandom.Range(1, 19);
+            int randomFrame = penguinNumber == 3 ? 1 : RXRandom.Range(1, 19);
 
             // After its idle sprite is built, penguin 3 reuses penguin 1's dive, emerge and float
             // art.
@@ -66,7 +66,7 @@ namespace Assets.Scripts.Entities
 
             this.currentSprite = idle;
             AddChild(this.currentSprite);
-            this.currentSprite.ChangeFrame(randomeFrame);
+            this.currentSprite.ChangeFrame(randomFrame);
             this.currentSprite.Play();
         }
 

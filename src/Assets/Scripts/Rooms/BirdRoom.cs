@@ -430,7 +430,7 @@ namespace Assets.Scripts.Rooms
                                 // where they are created and in the inventory.
                                 if (itemUsed == false)
                                 {
-                                    Vector2 globalPoint = hotspot.GlobalToLocal(touch.position);
+                                    Vector2 localPoint = hotspot.GlobalToLocal(touch.position);
 
                                     if (hotspot.Reactive)
                                     {
@@ -438,7 +438,7 @@ namespace Assets.Scripts.Rooms
                                         {
                                             if (Inventory.Instance.ItemBeingDragged.Name == "birdSeed")
                                             {
-                                                if (hotspot.BoundingBox.Contains(globalPoint))
+                                                if (hotspot.BoundingBox.Contains(localPoint))
                                                 {
 
                                                     // Order of steps: take the item out of the
@@ -456,7 +456,7 @@ namespace Assets.Scripts.Rooms
                                         {
                                             if (Inventory.Instance.ItemBeingDragged.Name == "treat")
                                             {
-                                                if (hotspot.BoundingBox.Contains(globalPoint))
+                                                if (hotspot.BoundingBox.Contains(localPoint))
                                                 {
                                                     Inventory.Instance.RemoveItemBeingDraggedFromInventory();
                                                     Inventory.Instance.CloseInventory();

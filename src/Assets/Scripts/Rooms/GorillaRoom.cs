@@ -221,10 +221,10 @@ namespace Assets.Scripts.Rooms {
                             // Check to see if the hotspot is a valid interaction
                             if (h.Interactive) {
                                 // Convert from screen to local
-                                Vector2 globalPoint = h.GlobalToLocal(touch.position);
+                                Vector2 localPoint = h.GlobalToLocal(touch.position);
 
                                 // Check to see if the point is in the bounding box
-                                if (h.BoundingBox.Contains(globalPoint)) {
+                                if (h.BoundingBox.Contains(localPoint)) {
                                     // Collect is a takeable object
                                     if (h.Collectible) {
                                         // Check to see if the object is reactive
@@ -268,11 +268,11 @@ namespace Assets.Scripts.Rooms {
                                 Hotspot h = hotspots[i];
 					
                                 if (!foundPlate) {
-                                    Vector2 globalPoint = h.GlobalToLocal(touch.position);
+                                    Vector2 localPoint = h.GlobalToLocal(touch.position);
 						
                                     if (h.Reactive) {
                                         // Check to see if the point is in the bounding box
-                                        if (h.BoundingBox.Contains(globalPoint) && h.Name == "plate" && Inventory.Instance.ItemBeingDragged.Name == "bananas") {
+                                        if (h.BoundingBox.Contains(localPoint) && h.Name == "plate" && Inventory.Instance.ItemBeingDragged.Name == "bananas") {
                                             Inventory.Instance.RemoveItemBeingDraggedFromInventory();
                                             Inventory.Instance.CloseInventory();
                                             ThrowBananas();

@@ -179,35 +179,35 @@ namespace Assets.Scripts.Rooms
                 leftList.Add(ball);
 
                 // CHALLENGE - Scale the ball size randomly
-                int random0 = 0;
+                int randomSize = 0;
 
                 // Size challenge. At level 5 about one ball in three shrinks. At level 6 about one
                 // in three grows. From level 7 each ball may grow or shrink. This makes size a
                 // poor guide to the count.
                 if (currentLevel == 5)
                 {
-                    random0 = RXRandom.Range(0, 3);
+                    randomSize = RXRandom.Range(0, 3);
 
-                    if (random0 == 1)
+                    if (randomSize == 1)
                         ball.scale -= 0.2f;
                 }
 
                 else if (currentLevel == 6)
                 {
-                    random0 = RXRandom.Range(0, 3);
+                    randomSize = RXRandom.Range(0, 3);
 
-                    if (random0 == 1)
+                    if (randomSize == 1)
                         ball.scale += 0.2f;
                 }
 
                 else if (currentLevel >= 7)
                 {
-                    random0 = RXRandom.Range(0, 3);
+                    randomSize = RXRandom.Range(0, 3);
 
-                    if (random0 == 1)
+                    if (randomSize == 1)
                         ball.scale += 0.2f;
 
-                    else if (random0 == 0)
+                    else if (randomSize == 0)
                         ball.scale -= 0.2f;
                 }
 
@@ -247,32 +247,32 @@ namespace Assets.Scripts.Rooms
                 rightList.Add(ball);
 
                 // CHALLENGE - Scale the ball size randomly
-                int random0 = 0;
+                int randomSize = 0;
 
                 if (currentLevel == 5)
                 {
-                    random0 = RXRandom.Range(0, 3);
+                    randomSize = RXRandom.Range(0, 3);
 
-                    if (random0 == 1)
+                    if (randomSize == 1)
                         ball.scale -= 0.2f;
                 }
 
                 else if (currentLevel == 6)
                 {
-                    random0 = RXRandom.Range(0, 3);
+                    randomSize = RXRandom.Range(0, 3);
 
-                    if (random0 == 1)
+                    if (randomSize == 1)
                         ball.scale += 0.2f;
                 }
 
                 else if (currentLevel >= 7)
                 {
-                    random0 = RXRandom.Range(0, 3);
+                    randomSize = RXRandom.Range(0, 3);
 
-                    if (random0 == 1)
+                    if (randomSize == 1)
                         ball.scale += 0.2f;
 
-                    else if (random0 == 0)
+                    else if (randomSize == 0)
                         ball.scale -= 0.2f;
                 }
 

@@ -252,12 +252,12 @@ namespace Assets.Scripts.Rooms
                     {
                         // Set by the first matching drop target. It stops further matches and
                         // skips returning the item to the inventory.
-                        bool bResetDrag = false;
+                        bool bItemUsed = false;
                         if (Inventory.Instance.ItemBeingDragged != null)
                         {
                             foreach (Hotspot hs in hotspots)
                             {
-                                if (!bResetDrag)
+                                if (!bItemUsed)
                                 {
                                     Vector2 location = hs.GlobalToLocal(t.position);
                                     if (hs.Reactive && hs.Name == "plate" && Inventory.Instance.ItemBeingDragged.Name == "bananas")
@@ -266,14 +266,14 @@ namespace Assets.Scripts.Rooms
                                         {
                                             Inventory.Instance.RemoveItemBeingDraggedFromInventory();
                                             Inventory.Instance.CloseInventory();
-                                            bResetDrag = true;
+                                            bItemUsed = true;
                                         }
                                     }
                                 }
                             }
 
                             // With no accepting target, the dragged item is always returned.
-                            if (!bResetDrag)
+                            if (!bItemUsed)
                             {
                                 Inventory.Instance.ResetItemBeingDragged();
                             }

@@ -386,14 +386,14 @@ namespace Assets.Scripts.Rooms
                     }
                     else if (t.phase == TouchPhase.Ended)
                     {
-                        bool bResetDrag = false;
+                        bool bItemUsed = false;
                         if (Inventory.Instance.ItemBeingDragged != null)
                         {
                             // Iterates from the end so removing the pond at a match leaves the
                             // unvisited indices intact.
                             for (int i = hotspots.Count - 1; i >= 0; i--)
                             {
-                                if (!bResetDrag)
+                                if (!bItemUsed)
                                 {
                                     Hotspot hs = hotspots[i];
                                     Vector2 location = hs.GlobalToLocal(t.position);
@@ -407,13 +407,13 @@ namespace Assets.Scripts.Rooms
                                             Inventory.Instance.CloseInventory();
                                             ThrowFish();
                                             RemoveHotspot(hs);
-                                            bResetDrag = true;
+                                            bItemUsed = true;
                                         }
                                     }
                                 }
                             }
 
-                            if (!bResetDrag)
+                            if (!bItemUsed)
                             {
                                 Inventory.Instance.ResetItemBeingDragged();
                             }

@@ -333,7 +333,7 @@ namespace Assets.Scripts.Rooms
                         // Check if the dragged item is over a receptive hotspot first.
                         // If not, just put it back in the inventory.
 
-                        bool bHotspotFinder = false;
+                        bool bHotspotFound = false;
 
                         // A touch ending with nothing dragged is ignored.
                         if (Inventory.Instance.ItemBeingDragged != null)
@@ -344,7 +344,7 @@ namespace Assets.Scripts.Rooms
 
                                 // Once one hotspot has taken the item, the remaining hotspots are
                                 // skipped, so a single drop uses up at most one item.
-                                if (!bHotspotFinder)
+                                if (!bHotspotFound)
                                 {
                                     Vector2 objectLocal = hotspot.GlobalToLocal(touch.position);
 
@@ -359,14 +359,14 @@ namespace Assets.Scripts.Rooms
                                                 Inventory.Instance.RemoveItemBeingDraggedFromInventory();
                                                 Inventory.Instance.CloseInventory();
                                                 
-                                                bHotspotFinder = true;
+                                                bHotspotFound = true;
                                             }
                                         }
                                     }
                                 }
                             }
 
-                            if (!bHotspotFinder)
+                            if (!bHotspotFound)
                             {
                                 // Any other drop, including one over no hotspot, sends the item
                                 // back to the inventory.

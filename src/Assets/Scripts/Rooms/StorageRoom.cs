@@ -171,7 +171,7 @@ namespace Assets.Scripts.Rooms
                         // Check if the dragged item is over a receptive hotspot first.
                         // If not, just put it back in the inventory.
 
-                        bool bHotspotFinder = false;
+                        bool bHotspotFound = false;
 
                         if (Inventory.Instance.ItemBeingDragged != null)
                         {
@@ -179,7 +179,7 @@ namespace Assets.Scripts.Rooms
                             {
                                 Hotspot hotspot = hotspots[i];
 
-                                if (!bHotspotFinder)
+                                if (!bHotspotFound)
                                 {
                                     Vector2 objectLocal = hotspot.GlobalToLocal(touch.position);
 
@@ -195,7 +195,7 @@ namespace Assets.Scripts.Rooms
                                                 Inventory.Instance.CloseInventory();
                                                 OpenToolBox();
 
-                                                bHotspotFinder = true;
+                                                bHotspotFound = true;
                                             }
                                         }
                                     }
@@ -203,7 +203,7 @@ namespace Assets.Scripts.Rooms
                             }
 
                             // Every unmatched drop returns the dragged item to the inventory.
-                            if (!bHotspotFinder)
+                            if (!bHotspotFound)
                             {
                                 Inventory.Instance.ResetItemBeingDragged();
                             }

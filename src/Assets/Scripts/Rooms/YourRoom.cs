@@ -191,7 +191,7 @@ namespace Assets.Scripts.Rooms
                         // Check if the dragged item is over a receptive hotspot first.
                         // If not, just put it back in the inventory.
 
-                        bool bHotspotFinder = false;
+                        bool bHotspotFound = false;
 
                         if (Inventory.Instance.ItemBeingDragged != null)
                         {
@@ -199,7 +199,7 @@ namespace Assets.Scripts.Rooms
                             {
                                 Hotspot hotspot = hotspots[i];
 
-                                if (!bHotspotFinder)
+                                if (!bHotspotFound)
                                 {
                                     Vector2 objectLocal = hotspot.GlobalToLocal(touch.position);
                                     
@@ -215,14 +215,14 @@ namespace Assets.Scripts.Rooms
                                             Inventory.Instance.CloseInventory();
                                             RemovePuddle();
 
-                                            bHotspotFinder = true;
+                                            bHotspotFound = true;
                                         }
                                     }
                                 }
                             }
 
                             // Any other drop returns the item to the inventory.
-                            if (!bHotspotFinder)
+                            if (!bHotspotFound)
                             {
                                 Inventory.Instance.ResetItemBeingDragged();
                             }

@@ -149,17 +149,17 @@ namespace Assets.Scripts.Screens
         /// </summary>
         private void MultiLineHint()
         {
-            bool removed = false;
+            bool bSplit = false;
 
             for (var i = this.hint.text.Length / 2; i < this.hint.text.Length; i++)
             {
-                if (!removed && this.hint.text[i] == ' ')
+                if (!bSplit && this.hint.text[i] == ' ')
                 {
                     var firstHalf = this.hint.text.Substring(0, i);
                     var secondHalf = this.hint.text.Substring(i, this.hint.text.Length - i);
 
                     this.hint.text = firstHalf + "\n" + secondHalf;
-                    removed = true;
+                    bSplit = true;
                 }
             }
         }

@@ -336,22 +336,22 @@ namespace Assets.Scripts.Utilities
         /// Splits the text once, at the first space at or after the middle character, and that
         /// space starts the second line. With a 40-character text the search begins at index 20; if
         /// the first space from there is at index 23, characters 0 to 22 form line one. If the
-        /// second half has no space, the text stays on one line. keepGoing stops further splits
+        /// second half has no space, the text stays on one line. bSplit stops further splits
         /// even though the loop keeps reading the longer text.
         /// </summary>
         private void MultiLineHint()
         {
-            bool keepGoing = false;
+            bool bSplit = false;
             for (int charCounter = hintText.text.Length / 2; charCounter < hintText.text.Length; charCounter++)
             {
-                if (keepGoing == false)
+                if (bSplit == false)
                 {
                     if (hintText.text[charCounter] == ' ')
                     {
                         string firstLine = hintText.text.Substring(0, charCounter);
                         string secondLine = hintText.text.Substring(charCounter, hintText.text.Length - charCounter);
                         ChangeHintText(firstLine + "\n" + secondLine);
-                        keepGoing = true;
+                        bSplit = true;
                     }
                 }
             }
