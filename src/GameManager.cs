@@ -72,7 +72,7 @@ public class GameManager : MonoBehaviour
 	TitleScreen titleScreen;
 	DemoEndScreen demoEndScreen;
 	GameCompleteScreen gameCompleteScreen;
-	Assets.Scripts.Screens.CreditsScreen creditsScreen;
+	CreditsScreen creditsScreen;
 	SettingsPage settingsScreen;
 	PastHintsScreen pastHintsScreen;
 	LogoScreen logoScreen;
@@ -428,7 +428,7 @@ public class GameManager : MonoBehaviour
 
 			//each room will need to look at this
 			float stageRatio = Futile.screen.width / Futile.screen.height;
-			stageRatio = (float)System.Math.Round(stageRatio, 1);
+			stageRatio = (float)Math.Round(stageRatio, 1);
 			bSideInventory = stageRatio == 1.3f ? false : true;
 		}
 
@@ -523,7 +523,7 @@ public class GameManager : MonoBehaviour
 	{
 		shakeCounter = 0;
 		shakeMax = max;
-		Go.to(currentScene, 0.1f, new TweenConfig().floatProp("x", (float)RXRandom.Range(-10, 11), false).floatProp("y", (float)RXRandom.Range(-10, 11), false).onComplete(ShakeMoveComplete));
+		Go.to(currentScene, 0.1f, new TweenConfig().floatProp("x", RXRandom.Range(-10, 11), false).floatProp("y", RXRandom.Range(-10, 11), false).onComplete(ShakeMoveComplete));
 	}
 
 	void ShakeMoveComplete(AbstractTween obj)
@@ -531,7 +531,7 @@ public class GameManager : MonoBehaviour
 		shakeCounter++;
 		if(shakeCounter <= shakeMax)
 		{
-			Go.to(currentScene, 0.1f, new TweenConfig().floatProp("x", (float)RXRandom.Range(-10, 11), false).floatProp("y", (float)RXRandom.Range(-10, 11), false).onComplete(ShakeMoveComplete));
+			Go.to(currentScene, 0.1f, new TweenConfig().floatProp("x", RXRandom.Range(-10, 11), false).floatProp("y", RXRandom.Range(-10, 11), false).onComplete(ShakeMoveComplete));
 		}
 		else
 		{
@@ -1161,7 +1161,7 @@ public class GameManager : MonoBehaviour
 			MoveSettingsButton(true);
 			break;
 		case ScreenType.CREDITS:
-			creditsScreen = new Assets.Scripts.Screens.CreditsScreen();
+			creditsScreen = new CreditsScreen();
 			currentScene.AddChild(creditsScreen);
 			break;
 		case ScreenType.DEMO_END:

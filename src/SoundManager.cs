@@ -170,7 +170,7 @@ using UnityEngine;
 				{
 					// Whole-second floor: a loop restart counts once, then bCheckTime stays off
 					// until playback passes the first second.
-					if (System.Math.Floor(musicSource.time) == 0)
+					if (Math.Floor(musicSource.time) == 0)
 					{
 						musicPlayCount++;
 
@@ -198,7 +198,7 @@ using UnityEngine;
 				}
 				else
 				{
-					if (System.Math.Floor(musicSource.time) != 0 && !bCheckTime)
+					if (Math.Floor(musicSource.time) != 0 && !bCheckTime)
 						bCheckTime = true;
 				}
 				

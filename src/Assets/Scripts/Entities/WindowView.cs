@@ -45,11 +45,11 @@ namespace Assets.Scripts.Entities
 		{
 			get
 			{
-				if (WindowView.instance == null)
+				if (instance == null)
 				{
-					WindowView.instance = new WindowView();
+					instance = new WindowView();
 				}
-				return WindowView.instance;
+				return instance;
 			}
 		}
 
@@ -114,7 +114,7 @@ namespace Assets.Scripts.Entities
 			base.HandleAddedToContainer(container);
 			// Subscribed on each add and unsubscribed on removal, so the handler is attached once
 			// per opening.
-			this.downArrow.SignalRelease += new FButton.ButtonSignalDelegate(this.DownArrowReleased);
+			this.downArrow.SignalRelease += DownArrowReleased;
 			if (Inventory.Instance.SideInventory)
 			{
 				// Added after the layers, so it draws above the pane. It stays disabled while the
@@ -127,7 +127,7 @@ namespace Assets.Scripts.Entities
 		public override void HandleRemovedFromContainer()
 		{
 			base.HandleRemovedFromContainer();
-			this.downArrow.SignalRelease -= new FButton.ButtonSignalDelegate(this.DownArrowReleased);
+			this.downArrow.SignalRelease -= DownArrowReleased;
 			this.roomBeingViewed.RemoveFromContainer();
 			this.roomBeingViewed.InWindowView = false;
 			// Hide every sticker so a room without one does not show the previous room's stickers.
@@ -150,7 +150,7 @@ namespace Assets.Scripts.Entities
 			{
 				// Detached before navigating so a second tap cannot start another return. Removing
 				// it again on removal does nothing.
-				this.downArrow.SignalRelease -= new FButton.ButtonSignalDelegate(this.DownArrowReleased);
+				this.downArrow.SignalRelease -= DownArrowReleased;
 				SoundManager.Instance.PlaySFX("arrowClick", 0.5f);
 				// Any value other than "long" returns to the short hallway.
 				if (GameManager.Instance.HallwayToReturnTo == "long")
@@ -276,7 +276,7 @@ namespace Assets.Scripts.Entities
 					break;
 				case "kitchenWindow":
 					AtlasManager.Instance.LoadAtlases("kitchen");
-					this.roomBeingViewed = Scripts.Rooms.Kitchen.Instance;
+					this.roomBeingViewed = Kitchen.Instance;
 					break;
 				case "penguinWindow":
 					AtlasManager.Instance.LoadAtlases("penguinRoom");

@@ -14,11 +14,11 @@ namespace Assets.Scripts.Managers
 		{
 			get
 			{
-				if (AtlasManager.instance == null)
+				if (instance == null)
 				{
-					AtlasManager.instance = new AtlasManager();
+					instance = new AtlasManager();
 				}
-				return AtlasManager.instance;
+				return instance;
 			}
 		}
 

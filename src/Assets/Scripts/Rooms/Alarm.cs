@@ -337,7 +337,7 @@ namespace Assets.Scripts.Rooms
                 foreach (FTouch touch in touches)
                 {
                     // A released touch hands back any item being dragged, even after the alarm is off.
-                    if (touch.phase == UnityEngine.TouchPhase.Ended)
+                    if (touch.phase == TouchPhase.Ended)
                     {
                         if (Inventory.Instance.ItemBeingDragged != null)
                         {
@@ -350,7 +350,7 @@ namespace Assets.Scripts.Rooms
                 {
                     foreach (FTouch touch in touches)
                     {
-                        if (touch.phase == UnityEngine.TouchPhase.Began)
+                        if (touch.phase == TouchPhase.Began)
                         {
                             // Goes through all hotspots rather than stopping at the first hit.
                             for (int i = hotspots.Count - 1; i >= 0; i--)

@@ -741,7 +741,7 @@ namespace Assets.Scripts.Rooms
 	
 						//This next bit is the code in HandleSingleTouch
 						if (hotspot.Interactive && hotspot.isVisible) {
-								Vector2 p = (hotspot.GlobalToLocal(touch.position));
+								Vector2 p = hotspot.GlobalToLocal(touch.position);
 								if (hotspot.BoundingBox.Contains (p)) {
 									if (hotspot.Collectible) {
 										RemoveHotspot (hotspot, true);
@@ -774,7 +774,7 @@ namespace Assets.Scripts.Rooms
 								var hotspot = hotspots [i];
 								
 								if(!handled) {
-								Vector2 p = (hotspot.GlobalToLocal (touch.position));
+								Vector2 p = hotspot.GlobalToLocal (touch.position);
 								if (hotspot.Reactive && hotspot.isVisible && hotspot.BoundingBox.Contains (p)) {
 										if (hotspot.Name == "pipe") {
 											if (Inventory.Instance.ItemBeingDragged.Name == "wrench") {

@@ -62,14 +62,14 @@ namespace Assets.Scripts.Utilities
                 bComplete = true;
                 if (DispatchComplete != null)
                 {
-                    DispatchComplete(this, (System.EventArgs)e);
+                    DispatchComplete(this, e);
                 }
             }
 
             // The final tick raises only DispatchComplete, not DispatchTick.
             if (!bComplete && DispatchTick != null)
             {
-                DispatchTick(this, (EventArgs)e);
+                DispatchTick(this, e);
             }
         }
 
