@@ -429,7 +429,7 @@ public class GameManager : MonoBehaviour
 			//each room will need to look at this
 			float stageRatio = Futile.screen.width / Futile.screen.height;
 			stageRatio = (float)Math.Round(stageRatio, 1);
-			bSideInventory = stageRatio == 1.3f ? false : true;
+			bSideInventory = stageRatio != 1.3f;
 		}
 
 		//Load common atlases here, that will be used throughout game

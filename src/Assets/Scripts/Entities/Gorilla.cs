@@ -50,7 +50,7 @@ namespace Assets.Scripts.Entities
 		{
 			// Only idle can be tapped; every other animation turns interaction off until idle
 			// returns.
-			bInteractive = (newAnimation == "idle") ? true : false;
+			bInteractive = newAnimation == "idle";
 
 			currentSprite.RemoveFromContainer();
 

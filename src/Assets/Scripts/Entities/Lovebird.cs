@@ -493,8 +493,7 @@ namespace Assets.Scripts.Entities
             // 4 to 7 seconds later. RXRandom.Range excludes 8 here.
             if (currentSprite == idle && bIsLeader && !flyTimer.Running)
             {
-                int flyTimeToWait = 1;
-                flyTimeToWait = RXRandom.Range(4, 8) * 1000;  
+                int flyTimeToWait = RXRandom.Range(4, 8) * 1000;
                 this.flyTimer.Start(flyTimeToWait, 1);
 
                 flyTimer.DispatchComplete += FlyTimerComplete;

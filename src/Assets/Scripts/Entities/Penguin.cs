@@ -85,7 +85,7 @@ namespace Assets.Scripts.Entities
         {
             // Clicks are only accepted while idle. This stops a second dive from starting
             // mid-animation.
-            bInteractive = newAnimation == "idle" ? true : false;
+            bInteractive = newAnimation == "idle";
 
             currentSprite.RemoveFromContainer();
 

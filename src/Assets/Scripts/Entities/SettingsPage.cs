@@ -63,7 +63,7 @@ namespace Assets.Scripts.Entities
 
             AddChild(muteText);
 
-            muteButton.x = muteText.x + ((muteText.textRect.width / 2) * scaleFactor) + ((muteButton.hitRect.width / 2) * Helper.Instance.ScaleFactor) + (padding * 2); 
+            muteButton.x = muteText.x + ((muteText.textRect.width / 2) * scaleFactor) + ((muteButton.hitRect.width / 2) * scaleFactor) + (padding * 2); 
             muteButton.y = muteText.y;            
 
             AddChild(muteButton);

@@ -89,7 +89,7 @@ namespace Assets.Scripts.Rooms
             dashes.y = RoomCenter.y + 97 * scaleFactor;
             middleLayer.AddChild(dashes);
             // The dashes and the green light stay hidden while the alarm is on. Disarm shows them.
-            dashes.isVisible = Alarm.Instance.AlarmOn ? false : true;
+            dashes.isVisible = !Alarm.Instance.AlarmOn;
 
             lockedLight = new FSprite("Alarm_RedLight.png");
             lockedLight.scale *= scaleFactor;
@@ -102,7 +102,7 @@ namespace Assets.Scripts.Rooms
             disarmedLight.x = RoomCenter.x + 335 * scaleFactor;
             disarmedLight.y = RoomCenter.y - 63 * scaleFactor;
             middleLayer.AddChild(disarmedLight);
-            disarmedLight.isVisible = Alarm.Instance.AlarmOn ? false : true;
+            disarmedLight.isVisible = !Alarm.Instance.AlarmOn;
 
             doorUnlockTimer = new Timer();
         }

@@ -81,7 +81,7 @@ namespace Assets.Scripts.Rooms {
             iPad.SetBoundingBox(0f, 20f, 70f, 75f);
 
             treat = new Hotspot("treat", "GorillaRoom_Treat.png", true, false, true);
-            treat.scale = 1f * (0.65f * scaleFactor);
+            treat.scale = 0.65f * scaleFactor;
             // treat.Width is read after the scale is set, so the offset follows the scaled size.
             treat.x = background.x + (treat.Width + 3f) * scaleFactor;
             treat.y = (-45f * scaleFactor);

@@ -114,7 +114,7 @@ namespace Assets.Scripts.Rooms
             Debug.Log("InitLevel Called");
             // Picks the side that gets more balls. The tick is placed over that side and the X
             // over the other, each a quarter of the screen width from the centre.
-            bool bLeftHasMore = RXRandom.Range(0, 2) == 1 ? true : false;
+            bool bLeftHasMore = RXRandom.Range(0, 2) == 1;
             
             if (bLeftHasMore)
             {
@@ -148,7 +148,7 @@ namespace Assets.Scripts.Rooms
             string type = string.Empty;
             for (int i = 0; i< count ; i++)
             {
-                bJustLeft = RXRandom.Range(0, 2) == 1 ? true : false;
+                bJustLeft = RXRandom.Range(0, 2) == 1;
 
                 // Colour variety grows with level: one colour below 3, two from 3 to 5, three from
                 // 6. The right side uses its own colour set.
@@ -222,7 +222,7 @@ namespace Assets.Scripts.Rooms
             count = !bLeftHasMore ? currentLevel + RXRandom.Range(3, 5) : currentLevel + RXRandom.Range(1,3);
             for (int i = 0; i < count; i++)
             {
-                bJustLeft = RXRandom.Range(0, 2) == 1 ? true : false;
+                bJustLeft = RXRandom.Range(0, 2) == 1;
 
                 if (currentLevel >= 6)
                 {

@@ -23,7 +23,7 @@ namespace Assets.Scripts.Utilities
 
             guiText = new FLabel("Dimbo72", "FPS");
             guiText.scale *= scaleFactor;
-            guiText.y = Futile.screen.halfHeight - (guiText.textRect.height / 1.5f) * Helper.Instance.ScaleFactor;
+            guiText.y = Futile.screen.halfHeight - (guiText.textRect.height / 1.5f) * scaleFactor;
             AddChild(guiText);
 
             timeleft = updateInterval;
@@ -41,8 +41,7 @@ namespace Assets.Scripts.Utilities
             {
                 // Average of the per-frame rates. Example: 25 frames at 50 each gives 50.00 FPS.
                 float fps = accum / frames;
-                string format = System.String.Format("{0:F2} FPS", fps);
-                guiText.text = format;
+                guiText.text = String.Format("{0:F2} FPS", fps);
                 Helper.Instance.FPS = (int)fps;
 
                 timeleft = updateInterval;

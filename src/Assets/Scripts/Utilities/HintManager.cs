@@ -1652,7 +1652,6 @@ namespace Assets.Scripts.Utilities
         /// </summary>
         private string GetGottenHint(string itemName, int number)
         {
-            string str = string.Empty;
             string hint1 = string.Empty;
             string hint2 = string.Empty;
 
@@ -1726,8 +1725,7 @@ namespace Assets.Scripts.Utilities
 
             // Any number other than 1 selects hint2. An item name with no case leaves both texts
             // empty, so the result is string.Empty.
-            str = number == 1 ? hint1 : hint2;
-            return str;
+            return number == 1 ? hint1 : hint2;
         }
 
         /// <summary>
@@ -1735,7 +1733,6 @@ namespace Assets.Scripts.Utilities
         /// </summary>
         private string GetUsedHint(string itemName, int number)
         {
-            string str = string.Empty; 
             string hint1 = string.Empty; 
             string hint2 = string.Empty; 
 
@@ -1813,8 +1810,7 @@ namespace Assets.Scripts.Utilities
 
             // Same selection rule as GetGottenHint. The alarm and door keys are looked up here
             // too, although they are not inventory items.
-            str = number == 1 ? hint1 : hint2;
-            return str;
+            return number == 1 ? hint1 : hint2;
         }
 
         /// <summary>
